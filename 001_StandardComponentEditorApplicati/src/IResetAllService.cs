@@ -1,0 +1,9 @@
+namespace StandardComponentEditor.Application;
+
+/// <summary>
+/// Resets all editor state.
+/// </summary>
+public interface IResetAllService
+{
+   Task ResetAll();
+}
