@@ -40,16 +40,23 @@ internal class RollbackParameterChangesService : BaseAgent, IRollbackParameterCh
         await _parameterSerializer.Send(new Deserialize(parameterFileName, string.Empty, componentId, this));
     }
 
-    /// <summary>
-    /// Every entry in the deserialized data must match a parameter by ChannelId. A missing match
-    /// throws InvalidOperationException instead of being skipped.
-    /// </summary>
     private Task HandleDeserializeResult(DeserializeResult result)
     {
         return _parameterRepository.Send(new Messages.ParameterRepository.UpdateParametersByComponentUId(
-            parameters => result.Data.Select(data =>
-                UpdateParameter(parameters.FirstOrDefault(p => data.ChannelId == p.ChannelId) ?? throw new InvalidOperationException(),
-                    data.Value, data.DefaultValue)), result.ComponentId, null));
+            parameters => Apply(result, parameters), result.ComponentId, null));
+    }
+
+    /// <summary>
+    /// Every entry in the deserialized data must match a parameter by ChannelId. A missing match
+    /// throws InvalidOperationException instead of being skipped. Bits of a bit mask and an @I/@O
+    /// pair share their channel's id, so the n-th entry of an id goes to the n-th parameter of it.
+    /// </summary>
+    internal static IEnumerable<Domain.Parameter.Parameter> Apply(DeserializeResult result, FList<Domain.Parameter.Parameter> parameters)
+    {
+        return result.Data.Select((data, index) =>
+            UpdateParameter(parameters.Where(p => data.ChannelId == p.ChannelId)
+                    .ElementAtOrDefault(result.Data.Take(index).Count(d => d.ChannelId == data.ChannelId)) ?? throw new InvalidOperationException(),
+                data.Value, data.DefaultValue));
     }
 
     private static Domain.Parameter.Parameter UpdateParameter(Domain.Parameter.Parameter parameter, string? newValue, string? newDefaultValue)

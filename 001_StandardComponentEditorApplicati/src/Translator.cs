@@ -59,7 +59,7 @@ internal static class Translator
                 IsSwitchableAsInput = p.ChannelType is SwitchableChannelType switchableChannelType
                     ? switchableChannelType.Value == ChannelTypeEnum.Input
                     : null,
-                Children = new d<EditorModule.Messages.Parameter>(
+                Children = new System.Collections.ObjectModel.ReadOnlyCollection<EditorModule.Messages.Parameter>(
                         p.Children.Select(item => handledParameters[item]).ToList()),
                 IsBitMask = p.IsBitMask,
                 Id = p.ChannelId

@@ -424,7 +424,6 @@ internal sealed class EditorPresenter : TabDocument, IAgent
             GridLength.Parse("*"),
             new TextColumnOptions<TreeNodeViewModel>
             {
-                TextAlignment = TextAlignment.Left,
                 BeginEditGestures = BeginEditGestures.DoubleTap,
             }));
 

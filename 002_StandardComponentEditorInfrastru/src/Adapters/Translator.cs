@@ -30,23 +30,23 @@ internal static class Translator
         {
             { "visible", VisibilityType.Visible },
             { "none", VisibilityType.Hidden },
-            { "engineering mode", VisibilityType.Engineering }
+            { "engineering mode", VisibilityType.EngineeringMode }
         };
 
     private static readonly Dictionary<string, ChannelTypeEnum> ParameterChannelMapping =
         new(StringComparer.OrdinalIgnoreCase)
         {
-            { "I", ChannelTypeEnum.In },
-            { "Q", ChannelTypeEnum.Out },
-            { "switchable", ChannelTypeEnum.Conditional }
+            { "I", ChannelTypeEnum.Input },
+            { "Q", ChannelTypeEnum.Output },
+            { "switchable", ChannelTypeEnum.Switchable }
         };
 
     private static readonly Dictionary<string, EditabilityType> ParameterEditableMapping =
         new(StringComparer.OrdinalIgnoreCase)
         {
             { "editable", EditabilityType.Editable },
-            { "none", EditabilityType.None },
-            { "engineering mode", EditabilityType.Engineering }
+            { "none", EditabilityType.NotEditable },
+            { "engineering mode", EditabilityType.EngineeringMode }
         };
 
     private static ParameterData CreateParameterData(Channel channel, InputOutputConfiguration ioConfig)

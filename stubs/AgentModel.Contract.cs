@@ -1,0 +1,51 @@
+// Stand-in for the maker's AgentModel.Contract library (not served by any registry): the agent
+// interfaces that the plug-in's services talk through.
+namespace AgentModel.Contract;
+
+/// <summary>
+/// An agent takes messages into its queue and handles them one at a time, in order.
+/// </summary>
+public interface IAgent
+{
+    string Name { get; }
+
+    /// <summary>
+    /// Queues the message; the task completes once it is queued, not once it is handled.
+    /// </summary>
+    Task Send(object message);
+
+    StopWaiting Stop();
+}
+
+public interface IAgent<in T>
+{
+    Task Send(T message);
+}
+
+public interface IReplyAgent : IAgent
+{
+    /// <summary>
+    /// Queues the message and completes with the handler's answer, cast to T.
+    /// </summary>
+    Task<T> Ask<T>(object message);
+}
+
+public interface IRepositoryAgent<TAggregate> : IReplyAgent
+{
+    Task<TAggregate> Ask(object message);
+}
+
+/// <summary>
+/// Awaitable end of a stopped agent: completes when the messages queued before the stop are handled.
+/// </summary>
+public sealed class StopWaiting
+{
+    private readonly Task _stopped;
+
+    internal StopWaiting(Task stopped)
+    {
+        _stopped = stopped;
+    }
+
+    public System.Runtime.CompilerServices.TaskAwaiter GetAwaiter() => _stopped.GetAwaiter();
+}
