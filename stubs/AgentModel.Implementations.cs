@@ -82,7 +82,8 @@ public static class Agent
                 {
                     try
                     {
-                        item.Reply?.SetResult(await _handler(item.Message));
+                        var answer = await _handler(item.Message);
+                        item.Reply?.SetResult(answer);
                     }
                     catch (Exception exception)
                     {

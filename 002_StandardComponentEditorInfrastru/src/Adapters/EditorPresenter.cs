@@ -236,16 +236,16 @@ internal sealed class EditorPresenter : TabDocument, IAgent
             .Select(g => (
                 groupName: g.Key,
                 groupDescription: g.First().GroupDescription,
-                rootChildGroupedParameters: g.ToArray()))
+                rootChildGroupedParameters: g
+                    .Where(p => !c.Parameters.Any(parameter => parameter.Children.Contains(p.UniqueId)))
+                    .ToArray()))
             .ToArray();
 
-        // Ungrouped parameters (null or empty group name) go straight to the root, except those
-        // listed as another parameter's child, which appear only under that parent. Grouped
-        // parameters are all wrapped in one group node each, whether or not they are also
-        // children.
+        // Ungrouped parameters (null or empty group name) go straight to the root, and grouped
+        // ones are wrapped in one group node each. In both, a parameter listed as another
+        // parameter's child appears only under that parent.
         var items = groupedParameters.SelectMany(pair => string.IsNullOrEmpty(pair.groupName)
             ? pair.rootChildGroupedParameters
-                .Where(p => !c.Parameters.Any(parameter => parameter.Children.Contains(p.UniqueId)))
                 .Select(p => CreateParameterNode(p, c.Parameters))
             : [CreateGroupNode(pair.groupName, pair.groupDescription, pair.rootChildGroupedParameters, c.Parameters)])
             .ToList();

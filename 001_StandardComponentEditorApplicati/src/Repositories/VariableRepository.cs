@@ -1,0 +1,89 @@
+using AgentModel;
+using AgentModel.Contract;
+using AgentModel.Implementations;
+using FunctionalProgramming;
+using StandardComponentEditor.Application.Domain.Events;
+using StandardComponentEditor.Application.Domain.Variable;
+using StandardComponentEditor.Application.Messages;
+using StandardComponentEditor.Application.Messages.VariableRepository;
+
+namespace StandardComponentEditor.Application.Repositories;
+
+/// <summary>
+/// Keeps the program variables. A variable's name is its full name ("Program.Name"), and names
+/// compare without regard to case, as the duplicate check of a new variable does.
+/// </summary>
+internal sealed class VariableRepository : IReplyAgent
+{
+    private readonly OrderedDictionary<Guid, Variable> _variables = new();
+    private readonly IReplyAgent _self;
+
+    public VariableRepository(IAgent<Exception> errorHandler)
+    {
+        _self = Agent.Start(Agent.NameFromType(this), HandleAgentMessage, errorHandler.Send);
+    }
+
+    public string Name => _self.Name;
+
+    public Task Send(object message) => _self.Send(message);
+
+    public Task<T> Ask<T>(object message) => _self.Ask<T>(message);
+
+    public StopWaiting Stop() => _self.Stop();
+
+    private Task<object?> HandleAgentMessage(object msg) =>
+        msg switch
+        {
+            CreateVarible m => Store(m.Aggregate, m.Handler),
+            UpdateVariableByUniqueId m => Store(
+                m.Update(_variables.TryGetValue(m.VariableUId, out var variable)
+                    ? Option<Variable>.Some(variable)
+                    : Option<Variable>.None),
+                m.Handler),
+            RemoveVariableByUniqueId m => Remove(m),
+            LoadVariableByName m => Reply(FindByName(m.Name)),
+            LoadTypeNameByVariableName m => Reply(FindByName(m.VariableName)?.TypeName),
+            LoadAllVariableNames => Reply(_variables.Values.Select(v => v.VariableName.FullName).ToArray()),
+            LoadVariableNamesByProgramName m => Reply(_variables.Values
+                .Where(v => string.Equals(v.VariableName.ProgramName, m.ProgramName, StringComparison.OrdinalIgnoreCase))
+                .Select(v => v.VariableName.FullName)
+                .ToArray()),
+            ResetRepository => Reset(),
+            _ => throw new UnhandledMessageException(Name, msg)
+        };
+
+    private async Task<object?> Store(Variable variable, DomainEventHandler? handler)
+    {
+        _variables[variable.UniqueId] = variable;
+
+        if (handler is not null)
+        {
+            await handler.Handle(new VariableStored(variable.VariableName));
+        }
+
+        return null;
+    }
+
+    private async Task<object?> Remove(RemoveVariableByUniqueId m)
+    {
+        if (_variables.Remove(m.UniqueId, out var variable) && m.Handler is not null)
+        {
+            await m.Handler.Handle(new VariableRemoved(variable.VariableName));
+        }
+
+        return null;
+    }
+
+    private Variable? FindByName(string name) =>
+        _variables.Values.FirstOrDefault(v =>
+            string.Equals(v.VariableName.FullName, name, StringComparison.OrdinalIgnoreCase));
+
+    private Task<object?> Reset()
+    {
+        _variables.Clear();
+
+        return Reply(null);
+    }
+
+    private static Task<object?> Reply(object? answer) => Task.FromResult(answer);
+}
