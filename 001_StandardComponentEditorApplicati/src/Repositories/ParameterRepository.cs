@@ -17,10 +17,12 @@ namespace StandardComponentEditor.Application.Repositories;
 internal sealed class ParameterRepository : IRepositoryAgent<Parameter>
 {
     private readonly OrderedDictionary<Guid, ParameterSnapshot> _snapshots = new();
+    private readonly IAgent<Exception> _errorHandler;
     private readonly IReplyAgent _self;
 
     public ParameterRepository(IAgent<Exception> errorHandler)
     {
+        _errorHandler = errorHandler;
         _self = Agent.Start(Agent.NameFromType(this), HandleAgentMessage, errorHandler.Send);
     }
 
@@ -82,19 +84,15 @@ internal sealed class ParameterRepository : IRepositoryAgent<Parameter>
         return Store(m.Handler, m.Update(parameters).ToArray());
     }
 
-    private async Task<object?> Store(DomainEventHandler? handler, params Parameter[] parameters)
+    private Task<object?> Store(DomainEventHandler? handler, params Parameter[] parameters)
     {
         foreach (var parameter in parameters)
         {
             _snapshots[parameter.UniqueId] = parameter.CreateSnapshot();
-
-            if (handler is not null)
-            {
-                await handler.Handle(new ParameterStored(parameter.UniqueId));
-            }
+            handler.Raise(new ParameterStored(parameter.UniqueId), _errorHandler);
         }
 
-        return null;
+        return Reply(null);
     }
 
     private Parameter? Load(Guid parameterUId) =>

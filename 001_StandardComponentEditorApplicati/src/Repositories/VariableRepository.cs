@@ -16,10 +16,12 @@ namespace StandardComponentEditor.Application.Repositories;
 internal sealed class VariableRepository : IReplyAgent
 {
     private readonly OrderedDictionary<Guid, Variable> _variables = new();
+    private readonly IAgent<Exception> _errorHandler;
     private readonly IReplyAgent _self;
 
     public VariableRepository(IAgent<Exception> errorHandler)
     {
+        _errorHandler = errorHandler;
         _self = Agent.Start(Agent.NameFromType(this), HandleAgentMessage, errorHandler.Send);
     }
 
@@ -52,26 +54,22 @@ internal sealed class VariableRepository : IReplyAgent
             _ => throw new UnhandledMessageException(Name, msg)
         };
 
-    private async Task<object?> Store(Variable variable, DomainEventHandler? handler)
+    private Task<object?> Store(Variable variable, DomainEventHandler? handler)
     {
         _variables[variable.UniqueId] = variable;
+        handler.Raise(new VariableStored(variable.VariableName), _errorHandler);
 
-        if (handler is not null)
-        {
-            await handler.Handle(new VariableStored(variable.VariableName));
-        }
-
-        return null;
+        return Reply(null);
     }
 
-    private async Task<object?> Remove(RemoveVariableByUniqueId m)
+    private Task<object?> Remove(RemoveVariableByUniqueId m)
     {
-        if (_variables.Remove(m.UniqueId, out var variable) && m.Handler is not null)
+        if (_variables.Remove(m.UniqueId, out var variable))
         {
-            await m.Handler.Handle(new VariableRemoved(variable.VariableName));
+            m.Handler.Raise(new VariableRemoved(variable.VariableName), _errorHandler);
         }
 
-        return null;
+        return Reply(null);
     }
 
     private Variable? FindByName(string name) =>
