@@ -21,10 +21,10 @@ internal sealed class Harness : IAgent<Exception>, IMessageChannel<BuildComponen
     public static AppBuilder BuildAvaloniaApp() =>
         AppBuilder.Configure<Avalonia.Application>().UseHeadless(new AvaloniaHeadlessPlatformOptions());
 
-    public Harness(string? ioConfig = null)
+    public Harness()
     {
         Folder = Directory.CreateTempSubdirectory("component-editor-").FullName;
-        File.WriteAllText(Path.Combine(Folder, "ioconfig.json"), ioConfig ?? File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ioconfig.json")));
+        File.WriteAllText(Path.Combine(Folder, "ioconfig.json"), File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ioconfig.json")));
         Dispatcher = new SequentiallyMessageDispatcher(this);
         Plugin = new StandardComponentEditorPlugin(Dispatcher, this);
     }
@@ -48,9 +48,9 @@ internal sealed class Harness : IAgent<Exception>, IMessageChannel<BuildComponen
     /// <summary>
     /// Adds the component "Demo" and opens its tab, as the host does; waits for its rows.
     /// </summary>
-    public static async Task<Harness> Open(string? ioConfig = null)
+    public static async Task<Harness> Open()
     {
-        var harness = new Harness(ioConfig);
+        var harness = new Harness();
         harness.ComponentId = await harness.Plugin.AddComponent(harness.Folder, "Demo");
         harness.Presenter = (EditorPresenter)await harness.Plugin.OpenEditor(harness.ComponentId);
         await Until(() => harness.Presenter.ViewModel.Parameters.Count > 0);
