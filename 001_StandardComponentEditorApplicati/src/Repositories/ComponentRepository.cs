@@ -1,6 +1,5 @@
 using AgentModel;
 using AgentModel.Contract;
-using AgentModel.Implementations;
 using FunctionalProgramming;
 using StandardComponentEditor.Application.Domain.Component;
 using StandardComponentEditor.Application.Messages;
@@ -11,27 +10,16 @@ namespace StandardComponentEditor.Application.Repositories;
 /// <summary>
 /// Keeps components as snapshots.
 /// </summary>
-internal sealed class ComponentRepository : IRepositoryAgent<Component>
+internal sealed class ComponentRepository : RepositoryAgent<Component>
 {
     private readonly Dictionary<Guid, ComponentSnapshot> _snapshots = new();
-    private readonly IReplyAgent _self;
 
     public ComponentRepository(IAgent<Exception> errorHandler)
+        : base(errorHandler)
     {
-        _self = Agent.Start(Agent.NameFromType(this), HandleAgentMessage, errorHandler.Send);
     }
 
-    public string Name => _self.Name;
-
-    public Task Send(object message) => _self.Send(message);
-
-    public Task<T> Ask<T>(object message) => _self.Ask<T>(message);
-
-    public Task<Component> Ask(object message) => _self.Ask<Component>(message);
-
-    public StopWaiting Stop() => _self.Stop();
-
-    private Task<object?> HandleAgentMessage(object msg) =>
+    protected override Task<object?> HandleAgentMessage(object msg) =>
         msg switch
         {
             CreateComponent m => Store(m.Aggregate),
@@ -55,6 +43,4 @@ internal sealed class ComponentRepository : IRepositoryAgent<Component>
 
         return Reply(null);
     }
-
-    private static Task<object?> Reply(object? answer) => Task.FromResult(answer);
 }

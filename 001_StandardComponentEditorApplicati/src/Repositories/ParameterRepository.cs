@@ -1,6 +1,5 @@
 using AgentModel;
 using AgentModel.Contract;
-using AgentModel.Implementations;
 using FunctionalProgramming;
 using StandardComponentEditor.Application.Domain.Events;
 using StandardComponentEditor.Application.Domain.Parameter;
@@ -14,29 +13,16 @@ namespace StandardComponentEditor.Application.Repositories;
 /// from them; an updated aggregate is stored again as a new snapshot and raises ParameterStored to
 /// the message's handler when one is given.
 /// </summary>
-internal sealed class ParameterRepository : IRepositoryAgent<Parameter>
+internal sealed class ParameterRepository : RepositoryAgent<Parameter>
 {
     private readonly OrderedDictionary<Guid, ParameterSnapshot> _snapshots = new();
-    private readonly IAgent<Exception> _errorHandler;
-    private readonly IReplyAgent _self;
 
     public ParameterRepository(IAgent<Exception> errorHandler)
+        : base(errorHandler)
     {
-        _errorHandler = errorHandler;
-        _self = Agent.Start(Agent.NameFromType(this), HandleAgentMessage, errorHandler.Send);
     }
 
-    public string Name => _self.Name;
-
-    public Task Send(object message) => _self.Send(message);
-
-    public Task<T> Ask<T>(object message) => _self.Ask<T>(message);
-
-    public Task<Parameter> Ask(object message) => _self.Ask<Parameter>(message);
-
-    public StopWaiting Stop() => _self.Stop();
-
-    private Task<object?> HandleAgentMessage(object msg) =>
+    protected override Task<object?> HandleAgentMessage(object msg) =>
         msg switch
         {
             CreateParameter m => Store(m.Handler, m.Aggregate),
@@ -89,7 +75,7 @@ internal sealed class ParameterRepository : IRepositoryAgent<Parameter>
         foreach (var parameter in parameters)
         {
             _snapshots[parameter.UniqueId] = parameter.CreateSnapshot();
-            handler.Raise(new ParameterStored(parameter.UniqueId), _errorHandler);
+            handler.Raise(new ParameterStored(parameter.UniqueId), ErrorHandler);
         }
 
         return Reply(null);
@@ -115,6 +101,4 @@ internal sealed class ParameterRepository : IRepositoryAgent<Parameter>
         string.Equals(name, variableName, StringComparison.OrdinalIgnoreCase);
 
     private static List<Parameter>? NullIfEmpty(List<Parameter> parameters) => parameters.Count == 0 ? null : parameters;
-
-    private static Task<object?> Reply(object? answer) => Task.FromResult(answer);
 }

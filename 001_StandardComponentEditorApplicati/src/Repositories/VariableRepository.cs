@@ -1,6 +1,5 @@
 using AgentModel;
 using AgentModel.Contract;
-using AgentModel.Implementations;
 using FunctionalProgramming;
 using StandardComponentEditor.Application.Domain.Events;
 using StandardComponentEditor.Application.Domain.Variable;
@@ -13,27 +12,16 @@ namespace StandardComponentEditor.Application.Repositories;
 /// Keeps the program variables. A variable's name is its full name ("Program.Name"), and names
 /// compare without regard to case, as the duplicate check of a new variable does.
 /// </summary>
-internal sealed class VariableRepository : IReplyAgent
+internal sealed class VariableRepository : RepositoryAgent<Variable>
 {
     private readonly OrderedDictionary<Guid, Variable> _variables = new();
-    private readonly IAgent<Exception> _errorHandler;
-    private readonly IReplyAgent _self;
 
     public VariableRepository(IAgent<Exception> errorHandler)
+        : base(errorHandler)
     {
-        _errorHandler = errorHandler;
-        _self = Agent.Start(Agent.NameFromType(this), HandleAgentMessage, errorHandler.Send);
     }
 
-    public string Name => _self.Name;
-
-    public Task Send(object message) => _self.Send(message);
-
-    public Task<T> Ask<T>(object message) => _self.Ask<T>(message);
-
-    public StopWaiting Stop() => _self.Stop();
-
-    private Task<object?> HandleAgentMessage(object msg) =>
+    protected override Task<object?> HandleAgentMessage(object msg) =>
         msg switch
         {
             CreateVarible m => Store(m.Aggregate, m.Handler),
@@ -57,7 +45,7 @@ internal sealed class VariableRepository : IReplyAgent
     private Task<object?> Store(Variable variable, DomainEventHandler? handler)
     {
         _variables[variable.UniqueId] = variable;
-        handler.Raise(new VariableStored(variable.VariableName), _errorHandler);
+        handler.Raise(new VariableStored(variable.VariableName), ErrorHandler);
 
         return Reply(null);
     }
@@ -66,7 +54,7 @@ internal sealed class VariableRepository : IReplyAgent
     {
         if (_variables.Remove(m.UniqueId, out var variable))
         {
-            m.Handler.Raise(new VariableRemoved(variable.VariableName), _errorHandler);
+            m.Handler.Raise(new VariableRemoved(variable.VariableName), ErrorHandler);
         }
 
         return Reply(null);
@@ -82,6 +70,4 @@ internal sealed class VariableRepository : IReplyAgent
 
         return Reply(null);
     }
-
-    private static Task<object?> Reply(object? answer) => Task.FromResult(answer);
 }
