@@ -36,16 +36,8 @@ public interface IRepositoryAgent<TAggregate> : IReplyAgent
 }
 
 /// <summary>
-/// Awaitable end of a stopped agent: completes when the messages queued before the stop are handled.
+/// What stopping an agent returns: the agent takes no more messages once stopped.
 /// </summary>
 public sealed class StopWaiting
 {
-    private readonly Task _stopped;
-
-    internal StopWaiting(Task stopped)
-    {
-        _stopped = stopped;
-    }
-
-    public System.Runtime.CompilerServices.TaskAwaiter GetAwaiter() => _stopped.GetAwaiter();
 }

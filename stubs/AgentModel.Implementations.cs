@@ -42,7 +42,6 @@ public static class Agent
 
         private readonly Func<object, Task<object?>> _handler;
         private readonly Func<Exception, Task> _errorHandler;
-        private readonly Task _loop;
 
         public QueueAgent(
             string name,
@@ -53,7 +52,7 @@ public static class Agent
             Name = name;
             _handler = handler;
             _errorHandler = errorHandler;
-            _loop = Task.Factory.StartNew(Loop, CancellationToken.None, TaskCreationOptions.DenyChildAttach, scheduler)
+            Task.Factory.StartNew(Loop, CancellationToken.None, TaskCreationOptions.DenyChildAttach, scheduler)
                 .Unwrap();
         }
 
@@ -71,7 +70,7 @@ public static class Agent
         public StopWaiting Stop()
         {
             _queue.Writer.TryComplete();
-            return new StopWaiting(_loop);
+            return new StopWaiting();
         }
 
         private async Task Loop()

@@ -5,6 +5,4 @@ namespace UniformResourceName;
 public sealed record Urn(string Nss)
 {
     public static Urn FromNss(string nss) => new(nss);
-
-    public override string ToString() => $"urn:{Nss}";
 }
