@@ -2,7 +2,6 @@ using AgentModel;
 using AgentModel.Contract;
 using FunctionalProgramming;
 using StandardComponentEditor.Application.Domain.Component;
-using StandardComponentEditor.Application.Messages;
 using StandardComponentEditor.Application.Messages.ComponentRepository;
 
 namespace StandardComponentEditor.Application.Repositories;
@@ -26,7 +25,6 @@ internal sealed class ComponentRepository : RepositoryAgent<Component>
             LoadComponentNameByUniqueId m => Reply(_snapshots.TryGetValue(m.UniqueId, out var snapshot)
                 ? Option<string>.Some(new Component(snapshot).Name)
                 : Option<string>.None),
-            ResetRepository => Reset(),
             _ => throw new UnhandledMessageException(Name, msg)
         };
 
@@ -37,10 +35,5 @@ internal sealed class ComponentRepository : RepositoryAgent<Component>
         return Reply(null);
     }
 
-    private Task<object?> Reset()
-    {
-        _snapshots.Clear();
-
-        return Reply(null);
-    }
+    protected override void Clear() => _snapshots.Clear();
 }

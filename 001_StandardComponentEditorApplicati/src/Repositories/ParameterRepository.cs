@@ -3,7 +3,6 @@ using AgentModel.Contract;
 using FunctionalProgramming;
 using StandardComponentEditor.Application.Domain.Events;
 using StandardComponentEditor.Application.Domain.Parameter;
-using StandardComponentEditor.Application.Messages;
 using StandardComponentEditor.Application.Messages.ParameterRepository;
 
 namespace StandardComponentEditor.Application.Repositories;
@@ -39,7 +38,6 @@ internal sealed class ParameterRepository : RepositoryAgent<Parameter>
                 : null),
             LoadComponentFileNameByComponentId m => Reply(
                 _snapshots.Values.FirstOrDefault(p => p.ComponentUId == m.ComponentId)?.FileName),
-            ResetRepository => Reset(),
             _ => throw new UnhandledMessageException(Name, msg)
         };
 
@@ -87,12 +85,7 @@ internal sealed class ParameterRepository : RepositoryAgent<Parameter>
     private List<Parameter> LoadAll(Func<ParameterSnapshot, bool> predicate) =>
         _snapshots.Values.Where(predicate).Select(s => new Parameter(s)).ToList();
 
-    private Task<object?> Reset()
-    {
-        _snapshots.Clear();
-
-        return Reply(null);
-    }
+    protected override void Clear() => _snapshots.Clear();
 
     /// <summary>
     /// Variable names compare without regard to case, as the variable repository compares them.

@@ -1,11 +1,12 @@
 using AgentModel.Contract;
 using AgentModel.Implementations;
+using StandardComponentEditor.Application.Messages;
 
 namespace StandardComponentEditor.Application.Repositories;
 
 /// <summary>
 /// A repository is an agent: it handles one message at a time, and answers an ask with what its
-/// handler returns.
+/// handler returns. ResetRepository clears it.
 /// </summary>
 internal abstract class RepositoryAgent<TAggregate> : IRepositoryAgent<TAggregate>
 {
@@ -14,7 +15,7 @@ internal abstract class RepositoryAgent<TAggregate> : IRepositoryAgent<TAggregat
     protected RepositoryAgent(IAgent<Exception> errorHandler)
     {
         ErrorHandler = errorHandler;
-        _self = Agent.Start(Agent.NameFromType(this), HandleAgentMessage, errorHandler.Send);
+        _self = Agent.Start(Agent.NameFromType(this), Handle, errorHandler.Send);
     }
 
     public string Name => _self.Name;
@@ -30,6 +31,20 @@ internal abstract class RepositoryAgent<TAggregate> : IRepositoryAgent<TAggregat
     public StopWaiting Stop() => _self.Stop();
 
     protected abstract Task<object?> HandleAgentMessage(object msg);
+
+    protected abstract void Clear();
+
+    private Task<object?> Handle(object msg)
+    {
+        if (msg is not ResetRepository)
+        {
+            return HandleAgentMessage(msg);
+        }
+
+        Clear();
+
+        return Reply(null);
+    }
 
     protected static Task<object?> Reply(object? answer) => Task.FromResult(answer);
 }

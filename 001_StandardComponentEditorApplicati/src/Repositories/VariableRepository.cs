@@ -3,7 +3,6 @@ using AgentModel.Contract;
 using FunctionalProgramming;
 using StandardComponentEditor.Application.Domain.Events;
 using StandardComponentEditor.Application.Domain.Variable;
-using StandardComponentEditor.Application.Messages;
 using StandardComponentEditor.Application.Messages.VariableRepository;
 
 namespace StandardComponentEditor.Application.Repositories;
@@ -38,7 +37,6 @@ internal sealed class VariableRepository : RepositoryAgent<Variable>
                 .Where(v => string.Equals(v.VariableName.ProgramName, m.ProgramName, StringComparison.OrdinalIgnoreCase))
                 .Select(v => v.VariableName.FullName)
                 .ToArray()),
-            ResetRepository => Reset(),
             _ => throw new UnhandledMessageException(Name, msg)
         };
 
@@ -64,10 +62,5 @@ internal sealed class VariableRepository : RepositoryAgent<Variable>
         _variables.Values.FirstOrDefault(v =>
             string.Equals(v.VariableName.FullName, name, StringComparison.OrdinalIgnoreCase));
 
-    private Task<object?> Reset()
-    {
-        _variables.Clear();
-
-        return Reply(null);
-    }
+    protected override void Clear() => _variables.Clear();
 }
