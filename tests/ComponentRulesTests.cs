@@ -66,6 +66,20 @@ public class ComponentRulesTests
         Assert.Equal([ChannelTypeEnum.Input, ChannelTypeEnum.Output], parameters.Skip(1).Select(p => p.ChannelType.Value));
     }
 
+    [Fact]
+    public void A_built_parent_waits_until_every_child_of_it_is_built()
+    {
+        Parameter P(int id, params Parameter[] children) => new(Guid.NewGuid(), Guid.Empty, "P", VisibilityType.Visible,
+            EditabilityType.Editable, new ChannelType(ChannelTypeEnum.Input), ParameterTypeFactory.GetType("INT"),
+            ParameterValue.AsEmpty(), null, id) { Children = children.Select(c => c.UniqueId).ToArray() };
+        Parameter leaf = P(1), nestedLeaf = P(3), nested = P(2, nestedLeaf);
+
+        var built = Assert.Single(Translator.To([P(0, leaf, nested), leaf, nested, nestedLeaf]));
+
+        Assert.Equal([1, 2], built.Children.Select(c => c.Id));
+        Assert.Equal(3, built.Children[1].Children.Single().Id);
+    }
+
     [AvaloniaTheory]
     [InlineData("Temperature", "Main.Temperature", "Main.Temperature", null)]
     [InlineData("Speed", "Main.Setpoint", "Main.Setpoint", "The parameter type INT does not match the variable type REAL.")]

@@ -25,13 +25,12 @@ internal static class Translator
         //We iterate until every parameter is translated
         while (remainingParameters.Count > 0)
         {
-            // The first pass takes leaves. Later passes take any parent with at least one
-            // translated child. That parent is not guaranteed to have all its children translated,
-            // so the lookup in ToMessage can throw. If no remaining parameter matches, the loop
-            // never ends.
+            // The first pass takes leaves. Later passes take any parent whose children are all
+            // translated, so the lookup in ToMessage finds each of them. If no remaining parameter
+            // matches, the loop never ends.
             Func<Domain.Parameter.Parameter, bool> query = handledParameters.Count == 0
                 ? p => p.Children.Count == 0
-                : p => p.Children.Any(item => handledParameters.ContainsKey(item));
+                : p => p.Children.All(item => handledParameters.ContainsKey(item));
 
             foreach (var tuple in remainingParameters.Where(item => query(item)).ToArray()
                          .Select(item => (item, parameterAsMessage: ToMessage(item))))
@@ -39,8 +38,8 @@ internal static class Translator
                 handledParameters.Add(tuple.item.UniqueId, tuple.parameterAsMessage);
                 remainingParameters.Remove(tuple.item);
 
-                // Only the parameters still remaining are checked, so a parameter whose parent was
-                // translated earlier is also added at top level.
+                // Only the parameters still remaining are checked; a parent is translated after all
+                // its children, so a child's parent is still among them.
                 if (remainingParameters.SelectMany(item => item.Children).All(item => item != tuple.item.UniqueId))
                 {
                     translatedParameters.Add(tuple.parameterAsMessage);
