@@ -148,7 +148,7 @@ public sealed class AddNewComponentService : IAddNewComponentService
                 string.Format(
                     Resources.MismatchOfTypeAndBitmask,
                     type.SizeOf(),
-                    data.ValidBitsInChannelVariableBitMask));
+                    data.BitMaskLength));
         }
 
         Domain.Parameter.Parameter CreateParameter(
