@@ -1,7 +1,6 @@
 using System.Text.Json;
 using AgentModel;
 using AgentModel.Contract;
-using AgentModel.Implementations;
 using StandardComponentEditor.Application.Messages;
 using StandardComponentEditor.Application.Messages.ParameterRepository;
 
@@ -11,32 +10,19 @@ namespace StandardComponentEditor.Application;
 /// Writes a component's parameters to its file as a JSON array of DeserializedData entries, one per
 /// parameter in the repository's order, and reads such a file back.
 /// </summary>
-internal sealed class ParameterSerializer : IAgent
+internal sealed class ParameterSerializer : BaseAgent
 {
     private static readonly JsonSerializerOptions Options = new() { WriteIndented = true };
 
     private readonly IReplyAgent _parameterRepository;
-    private readonly IAgent _self;
 
     public ParameterSerializer(IAgent<Exception> errorHandler, IRepositoryAgent<Domain.Parameter.Parameter> parameterRepository)
+        : base(errorHandler)
     {
         _parameterRepository = parameterRepository;
-        _self = Agent.Start(Agent.NameFromType(this), HandleAgentMessage, errorHandler.Send);
+        RegisterHandler<Serialize>(Handle);
+        RegisterHandler<Deserialize>(Handle);
     }
-
-    public string Name => _self.Name;
-
-    public Task Send(object message) => _self.Send(message);
-
-    public StopWaiting Stop() => _self.Stop();
-
-    private Task HandleAgentMessage(object msg) =>
-        msg switch
-        {
-            Serialize m => Handle(m),
-            Deserialize m => Handle(m),
-            _ => throw new UnhandledMessageException(Name, msg)
-        };
 
     /// <summary>
     /// A component without parameters is written as an empty array.
