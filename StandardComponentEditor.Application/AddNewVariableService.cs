@@ -82,13 +82,13 @@ internal class AddNewVariableService : IAddNewVariableService
                     },
                     name.FullName,
                     this._domainHandlers.RegisterHandler<Domain.Events.ParameterStored>(
-                        ev => UpdateVariableTypeKeyValue(ev.ParameterUId))
+                        ev => CheckParameterTypeAgainstVariableType(ev.ParameterUId))
                 ));
 
 
         // Runs on each ParameterStored event and checks the parameter type against the variable
         // type. A missing parameter throws.
-        void UpdateVariableTypeKeyValue(Guid parameterUId)
+        void CheckParameterTypeAgainstVariableType(Guid parameterUId)
         {
             var errorList = FList<string>.Empty;
             _parameterRepository.Ask(

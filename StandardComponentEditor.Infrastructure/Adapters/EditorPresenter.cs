@@ -27,7 +27,7 @@ internal sealed class EditorPresenter : TabDocument, IAgent
     /// </summary>
     private const char EditStar = '*';
 
-    private const string VariableReadEditTemplateResourceKey = "VariableTextForRead";
+    private const string VariableCellReadTemplateResourceKey = "VariableTextForRead";
     private const string ChannelReadCellTemplateResourceKey = "ChannelTextForRead";
     private const string VariableCellEditTemplateResourceKey = "VariableForEdit";
     private const string ChannelCellEditTemplateResourceKey = "ChannelComboBoxForEdit";
@@ -398,7 +398,7 @@ internal sealed class EditorPresenter : TabDocument, IAgent
         );
         source.Columns.Add(new TemplateColumn<TreeNodeViewModel>(
             Resources.ValueStandartEditorHeader,
-            VariableReadEditTemplateResourceKey,
+            VariableCellReadTemplateResourceKey,
             VariableCellEditTemplateResourceKey,
             GridLength.Parse("*"),
             new TemplateColumnOptions<TreeNodeViewModel>

@@ -91,7 +91,7 @@ internal static class Translator
         var bitMaskCount = channel.BitMask?.Count;
         var validBits = channel.BitMask?.Keys;
 
-        var bitMaskMessage = validBits is not null ? From(validBits) : null;
+        var validBitsMask = validBits is not null ? ToValidBitsMask(validBits) : null;
 
         // The id is checked only after every other field has been resolved, so a failure elsewhere
         // is reported first.
@@ -119,7 +119,7 @@ internal static class Translator
             hasBitMask,
             values,
             bitMaskCount,
-            bitMaskMessage,
+            validBitsMask,
             channelId
         );
     }
@@ -148,24 +148,24 @@ internal static class Translator
             return EditabilityType.Editable;
         }
 
-        if (!ParameterEditableMapping.TryGetValue(editabilityType, out var parsedVisibility))
+        if (!ParameterEditableMapping.TryGetValue(editabilityType, out var parsedEditability))
         {
             throw new ArgumentException(string.Format(Resources.InvalidParameterEditability, editabilityType), nameof(editabilityType));
         }
 
-        return parsedVisibility;
+        return parsedEditability;
     }
 
     private static ChannelTypeEnum FromChannelMode(string channelMode)
     {
         // An unmapped mode is not rejected. TryGetValue leaves default(ChannelTypeEnum), and that
         // value is returned.
-        ParameterChannelMapping.TryGetValue(channelMode, out var parsedAssignmentType);
-        return parsedAssignmentType;
+        ParameterChannelMapping.TryGetValue(channelMode, out var parsedChannelType);
+        return parsedChannelType;
     }
 
     // Converts the list of valid bits to a binary combination
-    private static string From(IEnumerable<string> validBits)
+    private static string ToValidBitsMask(IEnumerable<string> validBits)
     {
         var value = 0;
         foreach (var b in validBits)
