@@ -132,7 +132,7 @@ public sealed class AddNewComponentService : IAddNewComponentService
             : type.SizeOf();
 
         // A null name list compares as not equal, so it throws just like a wrong count does.
-        if (availableBits != (long?)data.BitMaskChannelNames?.Count())
+        if (availableBits != data.BitMaskChannelNames?.Count())
         {
             throw new InvalidOperationException(
                 string.Format(
@@ -141,13 +141,13 @@ public sealed class AddNewComponentService : IAddNewComponentService
         }
 
         // The declared BitMaskLength must equal the size of the type.
-        var bitMaskLength = type.SizeOf();
-        if (bitMaskLength != data.BitMaskLength)
+        var typeSize = type.SizeOf();
+        if (typeSize != data.BitMaskLength)
         {
             throw new InvalidOperationException(
                 string.Format(
                     Resources.MismatchOfTypeAndBitmask,
-                    type.SizeOf(),
+                    typeSize,
                     data.BitMaskLength));
         }
 

@@ -45,7 +45,7 @@ internal static class ParameterTypeFactory
             64u));
         AddType(new Domain.Parameter.StandardType(new TypeName("ULINT"), typeof(ulong), ulong.MaxValue, ulong.MinValue, default(ulong),
             64u));
-        AddType(new Domain.Parameter.StandardType(new TypeName("USINT"), typeof(byte), (byte)255, default(byte), default(byte),
+        AddType(new Domain.Parameter.StandardType(new TypeName("USINT"), typeof(byte), byte.MaxValue, byte.MinValue, default(byte),
             8u));
         // BOOL is given an 8-bit size even though its range is only false to true.
         AddType(

@@ -66,13 +66,13 @@ internal class ShowParametersInEditorService : IShowParametersInEditorService
         // empty list is still sent, which clears errors shown earlier.
         foreach (var parameter in parameters)
         {
-            var parameterErrors = new System.Collections.Generic.List<ParameterError>();
+            var parameterErrors = new List<ParameterError>();
             await ValidateParameter(parameter, parameterErrors);
             await c.Presenter.Send(new UpdateParameterErrors(parameter.UniqueId, parameterErrors));
         }
     }
 
-    private async Task ValidateParameter(Domain.Parameter.Parameter parameter, System.Collections.Generic.List<ParameterError> parameterErrors)
+    private async Task ValidateParameter(Domain.Parameter.Parameter parameter, List<ParameterError> parameterErrors)
     {
         // Value kinds other than a bound variable or a plain value are never validated.
         var validationResult = parameter.Value switch

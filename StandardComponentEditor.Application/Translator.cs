@@ -51,7 +51,7 @@ internal static class Translator
 
         EditorModule.Messages.Parameter ToMessage(Domain.Parameter.Parameter p)
         {
-            var messageParameter = new EditorModule.Messages.Parameter
+            return new EditorModule.Messages.Parameter
             {
                 Value = p.Value.AsString(),
                 DefaultValue = p.DefaultValue?.ToString(),
@@ -63,8 +63,6 @@ internal static class Translator
                 IsBitMask = p.IsBitMask,
                 Id = p.ChannelId
             };
-
-            return messageParameter;
         }
     }
 }

@@ -277,7 +277,7 @@ internal sealed class EditorPresenter : TabDocument, IAgent
         {
             if (!endsWithEdit)
             {
-                Title += "*";
+                Title += EditStar;
             }
         }
         else if (endsWithEdit)
@@ -372,7 +372,7 @@ internal sealed class EditorPresenter : TabDocument, IAgent
                 where p.Children.Contains(s.UniqueId)
                 select CreateParameterNode(s, parameters)
             ],
-            CanValueBeEdited = p is not null && p.IsValueEditable && p.IsEditable
+            CanValueBeEdited = p.IsValueEditable && p.IsEditable
         };
     }
 
