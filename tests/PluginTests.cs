@@ -6,12 +6,12 @@ using static StandardComponentEditor.Tests.Harness;
 namespace StandardComponentEditor.Tests;
 
 /// <summary>
-/// One test a job, each through the plug-in as the host joins it.
+/// One test for each thing the host and the editor do, through the plug-in as the host joins it.
 /// </summary>
-public class JobTests
+public class PluginTests
 {
     [AvaloniaFact]
-    public async Task Job01_adds_a_component_from_the_ioconfig_and_writes_its_file()
+    public async Task Adds_a_component_from_the_ioconfig_and_writes_its_file()
     {
         var harness = await Open();
 
@@ -23,7 +23,7 @@ public class JobTests
     }
 
     [AvaloniaFact]
-    public async Task Job02_shows_groups_children_limits_defaults_and_errors()
+    public async Task Shows_groups_children_limits_defaults_and_errors()
     {
         var harness = await Open();
 
@@ -41,7 +41,7 @@ public class JobTests
     }
 
     [AvaloniaFact]
-    public async Task Job03_edits_a_value_and_marks_the_title_once()
+    public async Task Edits_a_value_and_marks_the_title_once()
     {
         var harness = await Open();
 
@@ -55,7 +55,7 @@ public class JobTests
     }
 
     [AvaloniaFact]
-    public async Task Job04_edits_a_default_value()
+    public async Task Edits_a_default_value()
     {
         var harness = await Open();
         var node = harness.Node("Gain");
@@ -72,7 +72,7 @@ public class JobTests
     }
 
     [AvaloniaFact]
-    public async Task Job05_suggests_all_variable_names_and_the_predefined_one()
+    public async Task Suggests_all_variable_names_and_the_predefined_one()
     {
         var harness = await Open();
         await harness.Plugin.AddNewVariableService.AddNewVariable(Guid.NewGuid(), "Speed", "Main", "INT");
@@ -84,7 +84,7 @@ public class JobTests
     }
 
     [AvaloniaFact]
-    public async Task Job06_adds_a_variable_that_binds_parameters_of_its_name()
+    public async Task Adds_a_variable_that_binds_parameters_of_its_name()
     {
         var harness = await Open();
         await harness.EditValue("Counter", "Main.Level");
@@ -98,7 +98,7 @@ public class JobTests
     }
 
     [AvaloniaFact]
-    public async Task Job07_removes_a_variable_and_its_parameter_reports_it_missing()
+    public async Task Removes_a_variable_and_its_parameter_reports_it_missing()
     {
         var harness = await Open();
         var id = Guid.NewGuid();
@@ -112,7 +112,7 @@ public class JobTests
     }
 
     [AvaloniaFact]
-    public async Task Job08_a_variable_change_inserts_replaces_and_removes()
+    public async Task A_variable_change_inserts_replaces_and_removes()
     {
         var harness = await Open();
         var id = Guid.NewGuid();
@@ -129,7 +129,7 @@ public class JobTests
     }
 
     [AvaloniaFact]
-    public async Task Job09_saves_the_parameters_to_the_component_file()
+    public async Task Saves_the_parameters_to_the_component_file()
     {
         var harness = await Open();
         await harness.EditValue("Speed", "42");
@@ -141,7 +141,7 @@ public class JobTests
     }
 
     [AvaloniaFact]
-    public async Task Job10_rolls_back_unsaved_changes_from_the_file()
+    public async Task Rolls_back_unsaved_changes_from_the_file()
     {
         var harness = await Open();
         await harness.EditValue("Speed", "42");
@@ -158,7 +158,7 @@ public class JobTests
     }
 
     [AvaloniaFact]
-    public async Task Job11_initializes_values_from_a_component_files_content()
+    public async Task Initializes_values_from_a_component_files_content()
     {
         var harness = await Open();
         await Until(() => File.Exists(harness.ComponentFile));
@@ -171,7 +171,7 @@ public class JobTests
     }
 
     [AvaloniaFact]
-    public async Task Job12_builds_the_component_with_nested_parameters()
+    public async Task Builds_the_component_with_nested_parameters()
     {
         var harness = await Open();
 
@@ -185,7 +185,7 @@ public class JobTests
     }
 
     [AvaloniaFact]
-    public async Task Job13_resets_every_repository()
+    public async Task Resets_every_repository()
     {
         var harness = await Open();
         await harness.Plugin.AddNewVariableService.AddNewVariable(Guid.NewGuid(), "Speed", "Main", "INT");
